@@ -74,8 +74,8 @@ public class BotManager : MonoBehaviour
             CheckBot(bots[i]);
         }
         currentStep += 1;
-        // Wraps to the first slice once the next slice would start past the list end.
-        if ((currentStep * botCheckStep) > bots.Count)
+        // Wraps to the first slice once the next slice would start at or past the list end.
+        if ((currentStep * botCheckStep) >= bots.Count)
         {
             currentStep = 0;
         }

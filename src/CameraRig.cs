@@ -39,13 +39,13 @@ public class CameraRig : MonoBehaviour
             calculateEulY = Mathf.Lerp(rigReplacer.eulerAngles.x, originRotation.x, 0.5f);
 
             // Euler angles wrap at 360, so a pitch just above 0 is lifted by 360 to blend on the
-            // short side with a start near 360; 10 and 350 give 355, not 180.
+            // short side with a start near 360; 10 and 350 give 0 (360), not 180.
             if (rigReplacer.eulerAngles.x < 180 && originRotation.x > 180)
             {
                 calculateEulY = Mathf.Lerp(rigReplacer.eulerAngles.x + 360, originRotation.x, 0.5f);
             }
 
-            var targetRot = Quaternion.Euler(rigReplacer.eulerAngles.Y(calculateEulY));
+            var targetRot = Quaternion.Euler(calculateEulY, rigReplacer.eulerAngles.y, rigReplacer.eulerAngles.z);
             transform.rotation = targetRot;
         }
     }

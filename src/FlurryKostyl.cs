@@ -28,7 +28,7 @@ public class FlurryKostyl : MonoBehaviour
 	{
         GetComponent<Button>().onClick.AddListener(() =>
         {
-            Debug.Log("!! 88888 -------------------");
+            CallEvents();
         });	
 	}
 

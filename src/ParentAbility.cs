@@ -41,6 +41,21 @@ public class ParentAbility : Ability
 		grownChilds = new List<GrownChild>();
 		
 		makeChildAbility.OnChildBorn += OnChildBorn;
+		
+		// Saved grown children come back where they were, waiting to be recruited.
+		for (int i = 0; i < PlayerPrefs.GetInt("grownChildsCount"); i++)
+			LoadGrownChild(PlayerPrefs.GetString("grownChild_" + i));
+	}
+	
+	private void LoadGrownChild(string saved)
+	{
+		float[] xyz = Array.ConvertAll(saved.Trim('(', ')').Split(','), s => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture));
+		Vector3 position = new Vector3(xyz[0], xyz[1], xyz[2]);
+		
+		ChildAbility child = Instantiate(GamePrefabs.Instance.childBot, position, Quaternion.identity).GetComponentInChildren<ChildAbility>(true);
+		child.parent = makeChildAbility;
+		child.age = growUpAge;
+		grownChilds.Add(new GrownChild(child, position));
 	}
 	
 	private void OnChildBorn(ChildAbility child)

@@ -1,0 +1,1 @@
+public enum Age { Baby, Child, Teen, Adult }

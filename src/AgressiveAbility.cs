@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks a predator: killing it pays more.
+/// </summary>
+public class AgressiveAbility : Ability
+{
+}

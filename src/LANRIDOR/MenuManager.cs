@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace LANRIDOR
+{
+	public class MenuManager : MonoBehaviour
+	{
+		public int crystals => PlayerPrefs.GetInt("crystals");
+		public int xp => PlayerPrefs.GetInt("xp");
+	}
+}
