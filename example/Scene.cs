@@ -229,7 +229,7 @@ public class GameScene
 		tc.layer = LayerMask.NameToLayer("TriggerCollider");
 		s.playerTriggerCollider = Col(tc, true);
 		s.swim.trigger = s.sleep.triggerCollider = s.eat.triggerCollider = s.attack.triggerCollider = s.superAttack.triggerCollider =
-			s.predator.triggerCollider = s.makeChild.triggerCollider = s.getAllys.triggerCollider = s.playerTrigger = tc.AddComponent<PlayerTriggerCollider>();
+			s.predator.triggerCollider = s.grab.triggerCollider = s.makeChild.triggerCollider = s.getAllys.triggerCollider = s.playerTrigger = tc.AddComponent<PlayerTriggerCollider>();
 
 		s.sleep.button = Btn("Sleep");
 		s.eat.button = Btn("Eat");

@@ -1,12 +1,21 @@
 using UnityEngine;
 
 /// <summary>
-/// Carries a dead animal: PredatorAbility offers it through CheckItem, Act picks it up or drops it.
+/// Carries a dead animal in reach, or one PredatorAbility offers: Act picks it up or drops it.
 /// </summary>
 public class GrabAbility : ActiveAbility
 {
+	public PlayerTriggerCollider triggerCollider;
+	
 	private GameObject offered;
 	private GameObject held;
+	
+	public override void AbilityStart()
+	{
+		base.AbilityStart();
+		
+		triggerCollider.itemCheckers.Add(this);
+	}
 	
 	public override bool CheckItem(GameObject item)
 	{
