@@ -49,7 +49,6 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		[NonSerialized] public List<AudioClip> played = new List<AudioClip>();
-		public AudioClip lastClip => played.LastOrDefault();
 		public void PlayOneShot(AudioClip clip) => played.Add(clip);
 	}
 
@@ -67,7 +66,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) => Console.WriteLine(message);
-		public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
 		public static void LogError(object message) => Console.WriteLine("Error: " + message);
 	}
 
@@ -75,14 +73,10 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, object> d = new Dictionary<string, object>();
 		public static int GetInt(string key, int defaultValue = 0) => d.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0) => d.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
 		public static string GetString(string key, string defaultValue = "") => d.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
 		public static void SetInt(string key, int value) => d[key] = value;
-		public static void SetFloat(string key, float value) => d[key] = value;
 		public static void SetString(string key, string value) => d[key] = value;
-		public static bool HasKey(string key) => d.ContainsKey(key);
 		public static void DeleteAll() => d.Clear();
-		public static void Save() { }
 	}
 
 	public static class Resources
