@@ -56,10 +56,7 @@ namespace UnityEngine
 
 	public class Sprite : Object { }
 
-	public class ScriptableObject : Object
-	{
-		public static T CreateInstance<T>() where T : ScriptableObject, new() => new T();
-	}
+	public class ScriptableObject : Object { }
 
 	public static class Screen { public static int height = 1080; }
 

@@ -104,7 +104,7 @@ public class GameTests
 		Assert.Equal("eat_button", cfg.ClosestValue(L("sleep", "bite")));
 		Assert.Equal("sprint_button", cfg.ClosestValue(L("sprintbtn")));
 		Assert.Equal("eat_button", cfg.ClosestValue(L("mysprint")));
-		cfg = ScriptableObject.CreateInstance<FlurryKostylCfg>();
+		cfg = new FlurryKostylCfg();
 		cfg.availableEvents = new() { new() { Event = "a", GameObjSearchName = "x" }, new() { Event = "b", GameObjSearchName = "*btn" } };
 		Assert.Equal(("b", "a"), (cfg.ClosestValue(L("okbtn")), cfg.ClosestValue(L("btnok"))));
 	}

@@ -8,7 +8,7 @@ using Xunit;
 public class SceneTests
 {
 	// Runs frames of the scene; the host's part of the example.
-	public static void Run(float seconds)
+	internal static void Run(float seconds)
 	{
 		for (float t = 0; t < seconds; t += 0.02f)
 			UnityHost.Step(0.02f);
