@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
+using LANRIDOR;
 
 // The host's part: runs the example scene for the given seconds in 0.02 s frames, walks the player
 // down its road past the door, food, water and home, and clicks a shown button now and then.
@@ -13,6 +14,9 @@ for (int f = 1; f <= seconds * 50; f++)
 	s.move.moveDirection = new Vector3(0, 0, s.swim.active ? 0 : 0.5f);
 	s.swim.Up(true);
 	UnityHost.Step(0.02f);
+	if (f == 1)
+		System.Console.WriteLine($"sheet {GameManager.balanceSheetId}: reward {s.gameManager.standartReward}, start money {s.gameManager.paidVersionStartMoney}, rewards "
+			+ string.Join(", ", s.rewards.rewards.ConvertAll(r => r.name + " " + r.value)));
 
 	// Trigger enter/exit for whatever comes within 3 m of the player or leaves it.
 	var p = s.player.transform.position;
