@@ -13,13 +13,11 @@ namespace UnityEngine
 	{
 		internal bool dead;
 		public virtual string name { get; set; }
-		public override string ToString() => $"{name} ({GetType().Name})";
 		static bool Null(Object o) => (object)o == null || o.dead;
 		public static bool operator ==(Object a, Object b) => Null(a) ? Null(b) : !Null(b) && ReferenceEquals(a, b);
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		public static implicit operator bool(Object o) => !Null(o);
 
-		public static T Instantiate<T>(T original) where T : Object { var t = Go(original).transform; return Clone(original, null, t.position, t.rotation); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => Clone(original, parent, null, default);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Clone(original, null, position, rotation);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => Clone(original, parent, position, rotation);
