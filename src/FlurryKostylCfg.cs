@@ -46,6 +46,8 @@ public class FlurryKostylCfg : ScriptableObject
             return new KeyValuePair<string, int>(
                 x.Event,
                 parents.Count(p => tags.Any(s =>
+                    s.StartsWith("*") && s.EndsWith("*") ?
+                        p.Contains(s.Replace("*", string.Empty)) :
                     s.StartsWith("*") ? 
                         p.EndsWith(s.Replace("*", string.Empty)) : 
                         s.EndsWith("*") ? 

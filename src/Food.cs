@@ -100,8 +100,9 @@ public class Food : MonoBehaviour
                 }
                 else
                 {
-                    // Infinite food resets so it can be eaten again.
+                    // Infinite food resets so it can be eaten again; this bite ate the rest.
                     progress = 0f;
+                    return 1 - saveProgress;
                 }
             }
         }

@@ -85,13 +85,15 @@ public class GamePrefabs : MonoBehaviour
             }
             if (spawned[checkIndex].go == null)
             {
+                // Picks before the freed point is returned, so the respawn lands elsewhere if
+                // another point is free; with none free it goes back on the freed point.
+                bool reuseFreedPoint = keepCount && usefulPoints.Count == 0;
                 if (keepCount)
                 {
-                    // Picks before the freed point is returned, so the respawn lands elsewhere if
-                    // another point is free.
-                    SpawnItem(usefulPoints.RandomItem());
+                    SpawnItem(reuseFreedPoint ? spawned[checkIndex].point : usefulPoints.RandomItem());
                 }
-                usefulPoints.Add(spawned[checkIndex].point);
+                if (!reuseFreedPoint)
+                    usefulPoints.Add(spawned[checkIndex].point);
                 spawned.RemoveAt(checkIndex);
                 // Offsets the increment so the entry shifted into this slot is checked next.
                 checkIndex--;

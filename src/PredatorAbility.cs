@@ -40,7 +40,7 @@ public class PredatorAbility : PassiveAbility
 		{
 			if (health != null)
 			{
-				if (health.Value == 0f)
+				if (health.Value == 0f && !health.isUneatable)
 				{
 					Animal animal = health.animal;
 					// Only "mouse" and "neutral" targets are turned into food here; a mouse

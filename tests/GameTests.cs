@@ -130,9 +130,9 @@ public class GameTests
 			x.gameObject.AddComponent<CounterUpdater>().counterType = t;
 			return x;
 		}
-		var (crystals, xp) = (Counter(CounterType.Crystals), Counter(CounterType.Xp));
+		var (scores, crystals, xp) = (Counter(CounterType.Scores), Counter(CounterType.Crystals), Counter(CounterType.Xp));
 		UnityHost.Step(0.02f);
-		Assert.Equal(("4", "9"), (crystals.text, xp.text));
+		Assert.Equal(("0", "4", "9"), (scores.text, crystals.text, xp.text));
 	}
 
 	[Fact]
@@ -227,6 +227,13 @@ public class GameTests
 		Assert.True(deer.CompareTag("food") && mouse.CompareTag("specialFood"));
 		Assert.Same(mouse.GetComponent<Food>(), s.eat.food);
 		Assert.True(s.eat.button.gameObject.activeSelf && s.grab.button.gameObject.activeSelf);
+
+		var bones = Near(s, s.neutralPrefab);
+		bones.GetAbility<Health>().isUneatable = true;
+		s.Trigger(bones.gameObject, true);
+		bones.GetAbility<Health>().ApplyDamage(999, true);
+		UnityHost.Step(0.02f);
+		Assert.True(bones.CompareTag("neutral"));
 	}
 
 	[Fact]

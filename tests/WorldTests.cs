@@ -39,6 +39,19 @@ public class WorldTests
 		Assert.Equal(3, it.container.childCount);
 		Run(0.6f);
 		Assert.Equal(4, Spread());
+
+		// Every point taken: a destroyed item is refilled on its own point.
+		var pts = new GameObject("AllPoints").transform;
+		for (int i = 0; i < 2; i++)
+			new GameObject("P" + i).transform.SetParent(pts);
+		pts.GetChild(1).position = Vector3.right * 3;
+		var all = new GamePrefabs.GameItem { name = "All", tag = "", items = it.items, pointsContainer = pts, keepCount = true };
+		s.prefabs.items.Add(all);
+		all.Spawn();
+		GameObject.Destroy(all.container.GetChild(0).gameObject);
+		Run(3.1f);
+		Assert.Equal(2, all.container.childCount);
+		Assert.Equal(2, all.container.Childs().Select(t => t.position.x).Distinct().Count());
 	}
 
 	[Fact]
@@ -60,6 +73,9 @@ public class WorldTests
 		ry.Rotate(-60, 0, 0);
 		Run(0.04f);
 		Pose(cam, -20, 90);
+		s.cameraRig.hardRig = false;
+		Run(0.04f);
+		Pose(cam, 0, 90);
 	}
 
 	[Fact]

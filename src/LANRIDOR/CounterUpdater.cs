@@ -36,7 +36,7 @@ namespace LANRIDOR
         {
             if (counterType == CounterType.Scores)
             {
-                text.text = isGame ? gm.scores.ToString () : gm.scores.ToString();
+                text.text = isGame ? gm.scores.ToString () : mm.scores.ToString();
             }
             else if (counterType == CounterType.Crystals)
             {
