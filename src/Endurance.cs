@@ -25,12 +25,12 @@ public class Endurance : StatAbility
 		
 		float regen = regenRate;
 		
-		float speedX = Mathf.Abs(moveAbility.moveDirection.z);
-		if (speedX > 0f)
+		float speed = Mathf.Abs(moveAbility.moveDirection.z);
+		if (speed > 0f)
 		{
 			// Regeneration depends on speed: a standstill gives full regen, input up to 0.5 gives
 			// half, and anything faster gives none.
-			if (speedX > 0.5f)
+			if (speed > 0.5f)
 			{
 				regen = 0f;
 			}

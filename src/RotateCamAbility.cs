@@ -18,11 +18,11 @@ public class RotateCamAbility : PassiveAbility
 		if (ControlsPanel.Instance == null) return;
 		
 		// moveDirection.z serves as the control input here, and Endurance uses it the same way.
-		float controlsX = moveAbility.moveDirection.z;
+		float forwardInput = moveAbility.moveDirection.z;
 		
 		// While the player is moving and not dragging the panel, both rigs ease back to identity
 		// at a rate of 8 × deltaTime. Otherwise the drag vector rotates them directly each frame.
-		if (!ControlsPanel.Instance.active && Mathf.Abs(controlsX) > 0.1f)
+		if (!ControlsPanel.Instance.active && Mathf.Abs(forwardInput) > 0.1f)
 		{
 			camRigX.localRotation = Quaternion.Lerp(camRigX.localRotation, Quaternion.identity, Time.deltaTime * 8f);
 			camRigY.localRotation = Quaternion.Lerp(camRigY.localRotation, Quaternion.identity, Time.deltaTime * 8f);

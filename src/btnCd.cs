@@ -40,9 +40,9 @@ public class btnCd : MonoBehaviour
     /// CD_multiplier scales every cooldown; a 2 second call with multiplier 1.5 locks the button
     /// for 3 seconds.
     /// </summary>
-    public void SetTimer(float xTime)
+    public void SetTimer(float seconds)
     {
-        duration = xTime * CD_multiplier;
+        duration = seconds * CD_multiplier;
         startTimer = Time.time;
         timer = Time.time + duration;
     }
