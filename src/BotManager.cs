@@ -110,7 +110,7 @@ public class BotManager : MonoBehaviour
         for (int i = 0; i < allysCount; i += 1)
         {
             var allyPoint = allysPoints.RandomItem();
-            var ally = Instantiate(GamePrefabs.Instance.allys.RandomItem(), allyPoint.position.RandomizeXZ(2), allyPoint.rotation, botContainer);
+            Instantiate(GamePrefabs.Instance.allys.RandomItem(), allyPoint.position.RandomizeXZ(2), allyPoint.rotation, botContainer);
         }
     }
 

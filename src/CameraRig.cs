@@ -33,24 +33,23 @@ public class CameraRig : MonoBehaviour
         }
         else
         {
-            float calculateEulY;
+            float pitch;
 
             // Softens pitch halfway toward the starting pitch instead of copying it.
-            calculateEulY = Mathf.Lerp(rigReplacer.eulerAngles.x, originRotation.x, 0.5f);
+            pitch = Mathf.Lerp(rigReplacer.eulerAngles.x, originRotation.x, 0.5f);
 
             // Euler angles wrap at 360, so a pitch on the other side of 0 from the start is moved
             // by 360 to blend on the short side; 10 and 350 give 0 (360), not 180, either way round.
             if (rigReplacer.eulerAngles.x < 180 && originRotation.x > 180)
             {
-                calculateEulY = Mathf.Lerp(rigReplacer.eulerAngles.x + 360, originRotation.x, 0.5f);
+                pitch = Mathf.Lerp(rigReplacer.eulerAngles.x + 360, originRotation.x, 0.5f);
             }
             else if (rigReplacer.eulerAngles.x > 180 && originRotation.x < 180)
             {
-                calculateEulY = Mathf.Lerp(rigReplacer.eulerAngles.x - 360, originRotation.x, 0.5f);
+                pitch = Mathf.Lerp(rigReplacer.eulerAngles.x - 360, originRotation.x, 0.5f);
             }
 
-            var targetRot = Quaternion.Euler(calculateEulY, rigReplacer.eulerAngles.y, rigReplacer.eulerAngles.z);
-            transform.rotation = targetRot;
+            transform.rotation = Quaternion.Euler(pitch, rigReplacer.eulerAngles.y, rigReplacer.eulerAngles.z);
         }
     }
 }

@@ -77,10 +77,9 @@ public class Door : MonoBehaviour
     {
         if (other.gameObject.layer == LayerMask.NameToLayer("TriggerCollider") && state == DoorState.Closed)
         {
-            var vectorUnsigned = parent.right;
             // The sign of the dot product with the door's right picks the swing direction from the
             // side the opener faces.
-            axis = (Vector3.up * Vector3.Dot(other.transform.forward, vectorUnsigned)).normalized;
+            axis = (Vector3.up * Vector3.Dot(other.transform.forward, parent.right)).normalized;
             state = DoorState.Opening;
             timeMark = Time.time;
         }

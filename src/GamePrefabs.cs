@@ -63,14 +63,13 @@ public class GamePrefabs : MonoBehaviour
         {
             Quaternion rot = randomYRotation ? QuaternionExtensions.RandomYRotation() : point.rotation;
 
-            var tmp = GameObject.Instantiate(items.RandomItem(), point.position, rot);
-            tmp.transform.parent = container;
+            var spawnedObject = GameObject.Instantiate(items.RandomItem(), point.position, rot);
+            spawnedObject.transform.parent = container;
             // A blank tag keeps the prefab's tag.
             if (!string.Equals(tag, string.Empty))
-                tmp.tag = tag;
+                spawnedObject.tag = tag;
 
-            Spawned spawnedItem = new Spawned(tmp, point);
-            spawned.Add(spawnedItem);
+            spawned.Add(new Spawned(spawnedObject, point));
             usefulPoints.Remove(point);
         }
 
@@ -150,13 +149,13 @@ public class GamePrefabs : MonoBehaviour
         StartCoroutine(CheckSpawnedProcess());
     }
 
-    YieldInstruction yi = new WaitForSeconds(3f);
+    YieldInstruction checkDelay = new WaitForSeconds(3f);
 
     IEnumerator CheckSpawnedProcess()
     {
         while (true)
         {
-            yield return yi;
+            yield return checkDelay;
             foreach (var item in items)
             {
                 item.CheckSpawned();

@@ -52,7 +52,7 @@ public class SwimAbility : MoveAbility
 
 		base.AbilityStart();
 
-		trigger.itemCheckers.Add(this as Ability);
+		trigger.itemCheckers.Add(this);
 
 		fly = GetAbility<FlyAbility>();
 		
@@ -82,7 +82,7 @@ public class SwimAbility : MoveAbility
 		Vector3 controlsSwim = new Vector3(move.moveDirection.x, move.moveDirection.z, move.moveDirection.y);
 			controlsSwim.z = (!swimForward) ? 0 : 1;
 		
-		Vector3 swimVector = ((Vector3)(animal.transform.forward.XZ()).normalized * currentSwimSpeed * moveSpeed);
+		Vector3 swimVector = animal.transform.forward.XZ().normalized * currentSwimSpeed * moveSpeed;
 		Vector3 upVector = Vector3.up * controlsSwim.y * swimSpeed;
 			
 		Vector3 finalVector = (swimVector + upVector) * speedMultiplyer;
