@@ -71,7 +71,7 @@ public class SleepAbility : ActiveAbility
 		button.gameObject.SetActive(false);
 		
 		// Constraints are saved so they can be restored after the animal is frozen in place.
-		RigidbodyConstraints cos = animal.rb.constraints;
+		RigidbodyConstraints savedConstraints = animal.rb.constraints;
 		
 		disabledAbilities = new List<Ability>();
 		// Only abilities active right now are deactivated and recorded, so the same set gets
@@ -96,7 +96,7 @@ public class SleepAbility : ActiveAbility
 		// The game is paused during sleep. The wait therefore uses realtimeSinceStartup, because
 		// WaitForSeconds would never finish with timeScale set to 0.
 		Time.timeScale = 0f;
-		UIController.Instance.ShowProgressBar(sleepSprite, 0f, 1f, 5f, true);
+		UIController.Instance.ShowProgressBar(sleepSprite, 0f, 1f, sleepTime, true);
 		
 		float time = Time.realtimeSinceStartup;
 		// The loop waits 6 real seconds, a little longer than the 5-second progress bar.
@@ -113,7 +113,7 @@ public class SleepAbility : ActiveAbility
 		// Sleeping always restores health to full.
 		health.Value = health.maxValue;
 		
-		animal.rb.constraints = cos;
+		animal.rb.constraints = savedConstraints;
 		
 		foreach (Ability ability in disabledAbilities)
 			ability.RemoveDeactivator(this);
